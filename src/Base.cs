@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Sprites;
 using Object = UnityEngine.Object;
 
 /// <summary>

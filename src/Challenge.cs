@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// One challenge level. Unlock and completion states persist in PlayerPrefs under "CH_" + Id.

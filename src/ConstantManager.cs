@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Game tuning values, colour tables and server addresses. The static fields can be changed at

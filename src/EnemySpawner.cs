@@ -55,7 +55,7 @@ public class EnemySpawner : MonoBehaviour
             enemyScript.LoadSprites();
 
             // Shrinks the delay by 5% each spawn, for example 200 to 190, and never below 60.
-            m_fEnemyDelay = Mathf.Clamp(m_fEnemyDelay, 60, m_fEnemyDelay - m_fEnemyDelay/20);
+            m_fEnemyDelay = Mathf.Clamp(m_fEnemyDelay - m_fEnemyDelay/20, 60, m_fEnemyDelay);
         }
     }
 }

@@ -304,6 +304,13 @@ public class MainLogic : MonoBehaviour
             // by height.
             CurrentHeight += Mathf.Clamp01(Time.smoothDeltaTime*60f)*0.2f;
 
+        // A challenge round is won once the height reaches the challenge's end point.
+        if (ChallengeData != null && !m_bWon && CurrentHeight >= ChallengeData.EndPoint)
+        {
+            m_bWon = true;
+            WinGame();
+        }
+
         UpdateKey();
 
         if (TutorialMode)

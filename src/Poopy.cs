@@ -2,10 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using Extensions;
-using Pelnorex;
-using SmartLocalization;
-using Sabresaurus.SabreCSG;
 
 /** The Poopy class handles the movement, animation and state management of the player object */
 public class Poopy : MonoBehaviour 
@@ -332,7 +328,8 @@ public class Poopy : MonoBehaviour
 		{
 			// A pending save-me means this scene was reloaded from the coin screen. Ending the
 			// game again reopens the continue popup, and the flag is cleared so this only happens
-			// once.
+			// once. The death animation has already played before the coin screen.
+			m_fDieTimer = 0;
 			LoseGame();
 			MainLogic.ShowSaveMe = false;
 		}

@@ -1,0 +1,81 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from a fresh engine, cleared PlayerPrefs and the game's statics as at launch,
+/// with the scenes built as the example builds them, and drives the game through the engine's input.
+/// </summary>
+public abstract class GameTest : System.IDisposable
+{
+    protected GameTest()
+    {
+        Engine.Reset();
+        PlayerPrefs.DeleteAll();
+        MainLogic.ChallengeData = null;
+        MainLogic.ShowSaveMe = false;
+        MainLogic.TutorialMode = false;
+        MainLogic.Reset = true;
+        ChallengeCarousel.SelectedId = null;
+        LeaderboardScreen.CurrentPeriod = LeaderboardScreen.LeaderboardPeriod.AllTime;
+        LeaderboardScreen.MultiplayerMode = false;
+        Scenes.Start();
+        Engine.Frame();
+    }
+
+    public void Dispose()
+    {
+        Assert.Empty(Engine.Errors);
+    }
+
+    protected static void Go(string scene)
+    {
+        ScreenManager.GetInstance().Go(scene);
+        Engine.Frames(2);
+    }
+
+    /// <summary>A round after the tutorial.</summary>
+    protected static void StartRound()
+    {
+        PlayerPrefs.SetInt("PLAYED_TUTORIAL", 1);
+        Go("InfiniteLevel");
+    }
+
+    protected static void Tap(string side)
+    {
+        float x = side == "left" ? 1 / 6f : side == "right" ? 5 / 6f : 0.5f;
+        Engine.Tap(new Vector2(Screen.width * x, Screen.height / 2f));
+    }
+
+    protected static string ScreenText() { return Engine.ScreenText(); }
+
+    protected static int Coins { get { return PlayerPrefs.GetInt("COINS"); } }
+
+    protected static Enemy[] Enemies { get { return Object.FindObjectsOfType<Enemy>(); } }
+
+    /// <summary>Runs frames until the condition holds; fails after the limit.</summary>
+    protected static void WaitFor(System.Func<bool> condition, int limit = 20000)
+    {
+        for (int i = 0; i < limit && !condition(); i++) Engine.Frame();
+        Assert.True(condition(), "condition not reached in " + limit + " frames");
+    }
+
+    /// <summary>
+    /// Slashes the first enemy that comes within the player's reach, jumping across when it walks in
+    /// the other lane, until the score rises.
+    /// </summary>
+    protected static void KillEnemy()
+    {
+        float score = MainLogic.Score;
+        WaitFor(() =>
+        {
+            Enemy near = Enemies.FirstOrDefault(e => e.MovesRight
+                                                          ? e.transform.position.y > -1.2f && e.transform.position.y < 0.5f
+                                                          : e.transform.position.y < 4.7f && e.transform.position.y > 3f);
+            if (near != null) Tap(near.MovesRight ? "right" : "left");
+            return MainLogic.Score > score;
+        });
+    }
+}
