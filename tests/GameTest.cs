@@ -21,6 +21,8 @@ public abstract class GameTest : System.IDisposable
         ChallengeCarousel.SelectedId = null;
         LeaderboardScreen.CurrentPeriod = LeaderboardScreen.LeaderboardPeriod.AllTime;
         LeaderboardScreen.MultiplayerMode = false;
+        // The game server's address points at a closed port of this machine unless a test starts the stand-in.
+        System.Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
         Scenes.Start();
         Engine.Frame();
     }
@@ -53,6 +55,11 @@ public abstract class GameTest : System.IDisposable
 
     protected static int Coins { get { return PlayerPrefs.GetInt("COINS"); } }
 
+    protected static void Super()
+    {
+        Engine.Tap(Engine.ScreenPoint(GameObject.Find("SuperStrikeButton").transform.position));
+    }
+
     protected static Enemy[] Enemies { get { return Object.FindObjectsOfType<Enemy>(); } }
 
     /// <summary>Runs frames until the condition holds; fails after the limit.</summary>
@@ -63,19 +70,25 @@ public abstract class GameTest : System.IDisposable
     }
 
     /// <summary>
-    /// Slashes the first enemy that comes within the player's reach, jumping across when it walks in
-    /// the other lane, until the score rises.
+    /// Plays until done: slashes each enemy that comes within the player's reach, the one nearest the
+    /// base first, jumping across when it walks in the other lane.
     /// </summary>
+    protected static void PlayUntil(System.Func<bool> done, int limit = 20000)
+    {
+        WaitFor(() =>
+        {
+            Enemy near = Enemies.Where(e => e.MovesRight
+                                                ? e.transform.position.y > -1.25f && e.transform.position.y < 0.75f
+                                                : e.transform.position.y > 2.8f && e.transform.position.y < 4.75f)
+                                .OrderBy(e => System.Math.Abs(e.transform.position.y - 1.8f)).FirstOrDefault();
+            if (near != null) Tap(near.MovesRight ? "right" : "left");
+            return done();
+        }, limit);
+    }
+
     protected static void KillEnemy()
     {
         float score = MainLogic.Score;
-        WaitFor(() =>
-        {
-            Enemy near = Enemies.FirstOrDefault(e => e.MovesRight
-                                                          ? e.transform.position.y > -1.2f && e.transform.position.y < 0.5f
-                                                          : e.transform.position.y < 4.7f && e.transform.position.y > 3f);
-            if (near != null) Tap(near.MovesRight ? "right" : "left");
-            return MainLogic.Score > score;
-        });
+        PlayUntil(() => MainLogic.Score > score);
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,14 @@ public class RoundTests : GameTest
     public void SlashesKillEnemiesForScoreCoinsAndLevelCheer()
     {
         StartRound();
+        Tap("left");
+        string jumped = ScreenText();
+        Assert.Contains("at (-2.00, 3.75, 0.00) scale (1.00, -1.00, 0.00)", jumped);
+        Assert.Matches("sounds: .*slash, jump", jumped);
+        Engine.Frames(60);
+        Tap("left");
+        Assert.DoesNotContain("jump", ScreenText());
+
         while (MainLogic.Score < 10)
         {
             KillEnemy();
@@ -27,5 +36,71 @@ public class RoundTests : GameTest
         }
         Engine.Frame();
         Assert.Contains("\"Level 2\"", ScreenText());
+    }
+
+    [Fact]
+    public void SuperStrikeClearsTheFacedLaneAndTheButtonComesBack()
+    {
+        StartRound();
+        WaitFor(() => Enemies.Any(e => e.MovesRight));
+        int faced = Enemies.Count(e => e.MovesRight), other = Enemies.Length - faced;
+        Super();
+        Assert.Contains("text MainText: \"Super!\"", ScreenText());
+        Engine.Frames(60);
+        Assert.Equal(faced, (int)MainLogic.Score);
+        Assert.Equal(other, Enemies.Count(e => !e.MovesRight));
+
+        Transform button = GameObject.Find("SuperStrikeButton").transform;
+        Assert.Equal(-4, button.position.x);
+        Super();
+        Assert.Equal(faced, (int)MainLogic.Score);
+        WaitFor(() => button.position.x == 0, 200);
+    }
+
+    [Fact]
+    public void PauseHoldsPlayUntilThePopupCloses()
+    {
+        StartRound();
+        Assert.True(Engine.Press("Pause"));
+        Assert.Contains("labels: Paused", ScreenText());
+        float height = MainLogic.CurrentHeight;
+        Engine.Frames(300);
+        Assert.Equal(height, MainLogic.CurrentHeight);
+        Assert.Empty(Enemies);
+
+        Assert.True(Engine.Press("Resume"));
+        Engine.Frames(10);
+        Assert.True(MainLogic.CurrentHeight > height);
+    }
+
+    [Fact]
+    public void EnergyBarNarrowsToItsValueAndFlashesWhenFull()
+    {
+        StartRound();
+        EnergyBar bar = Object.FindObjectsOfType<EnergyBar>()[0];
+        SpriteRenderer front = Object.FindObjectsOfType<SpriteRenderer>().First(s => s.transform.localScale.y == 20);
+        bar.SetValue(30);
+        Engine.Frame();
+        Assert.Contains("scale (45.00, 20.00, 1.00)", ScreenText());
+        Assert.Equal(0.1f, front.color.r);
+        bar.SetValue(100);
+        Engine.Frame();
+        Assert.Equal(150, front.transform.localScale.x);
+        Assert.Equal(1, front.color.r);
+    }
+
+    [Fact]
+    public void LogoWobblesOnTheIntroScreen()
+    {
+        Transform logo = GameObject.Find("PoopyLogo").transform;
+        float min = 1, max = 0;
+        for (int i = 0; i < 40; i++)
+        {
+            Engine.Frame();
+            min = Mathf.Min(min, logo.localScale.x);
+            max = Mathf.Max(max, logo.localScale.x);
+        }
+        Assert.InRange(min, 0.749f, 0.76f);
+        Assert.InRange(max, 0.84f, 0.851f);
     }
 }

@@ -19,10 +19,13 @@ public class GameServer
     readonly List<ScoreRecord> m_scores = new List<ScoreRecord>();
     readonly Dictionary<string, bool> m_challenges = new Dictionary<string, bool>();
     readonly object m_lock = new object();
+    readonly TextWriter m_log;
 
-    public GameServer(int port)
+    /// <summary>Serves 127.0.0.1:port and logs each request to log.</summary>
+    public GameServer(int port, TextWriter log)
     {
         m_listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        m_log = TextWriter.Synchronized(log);
     }
 
     public void Start()
@@ -52,7 +55,7 @@ public class GameServer
         string path = context.Request.Url.AbsolutePath, answer = "OK";
         string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
         NameValueCollection f = HttpUtility.ParseQueryString(body);
-        Console.WriteLine(DateTime.UtcNow.ToString("HH:mm:ss") + " " + path + " " +
+        m_log.WriteLine(DateTime.UtcNow.ToString("HH:mm:ss") + " " + path + " " +
             string.Join(" ", f.AllKeys.Select(k => k + "=" + f[k])));
         int status = 200;
         lock (m_lock)
@@ -95,7 +98,7 @@ public class GameServer
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
-        var server = new GameServer(port);
+        var server = new GameServer(port, Console.Out);
         server.Start();
         Console.WriteLine("Game server stand-in on http://127.0.0.1:" + port + "/ (Enter to stop)");
         if (Console.ReadLine() == null) Thread.Sleep(Timeout.Infinite);
