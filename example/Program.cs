@@ -69,7 +69,9 @@ public static class Program
                 Engine.Frames(2);
                 return null;
             case "energy":
-                UnityEngine.Object.FindObjectsOfType<EnergyBar>()[0].SetValue(int.Parse(argument));
+                EnergyBar[] bars = UnityEngine.Object.FindObjectsOfType<EnergyBar>();
+                if (bars.Length == 0) return "no energy bar";
+                bars[0].SetValue(int.Parse(argument));
                 Engine.Frame();
                 return null;
             case "show":

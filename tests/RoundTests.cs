@@ -97,8 +97,8 @@ public class RoundTests : GameTest
         for (int i = 0; i < 40; i++)
         {
             Engine.Frame();
-            min = Mathf.Min(min, logo.localScale.x);
-            max = Mathf.Max(max, logo.localScale.x);
+            min = System.Math.Min(min, logo.localScale.x);
+            max = System.Math.Max(max, logo.localScale.x);
         }
         Assert.InRange(min, 0.749f, 0.76f);
         Assert.InRange(max, 0.84f, 0.851f);

@@ -14,7 +14,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
+        internal static float deltaTime;
         public static float smoothDeltaTime { get { return deltaTime; } }
         public static float timeScale { get; set; } = 1;
         public static float realtimeSinceStartup { get; internal set; }
@@ -149,12 +149,10 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
+        /// <summary>Nothing draws it: a sprite is known on the text screen by its name.</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite();
         }
     }
 
@@ -194,7 +192,6 @@ namespace UnityEngine
     {
         public string text { get; set; } = string.Empty;
         public Color color { get; set; } = Color.white;
-        public float characterSize { get; set; } = 1;
     }
 
     public class GUIText : Behaviour
@@ -222,7 +219,6 @@ namespace UnityEngine
     public struct Ray
     {
         public Vector3 origin;
-        public Vector3 direction;
     }
 
     public struct RaycastHit2D
@@ -258,7 +254,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray { origin = Engine.WorldPoint(transform, position), direction = new Vector3(0, 0, 1) };
+            return new Ray { origin = Engine.WorldPoint(transform, position) };
         }
     }
 
@@ -280,10 +276,7 @@ namespace UnityEngine
 
     public class GUIContent
     {
-        public string text;
-
-        public GUIContent() : this(string.Empty) { }
-        public GUIContent(string text) { this.text = text; }
+        public string text = string.Empty;
     }
 
     /// <summary>
