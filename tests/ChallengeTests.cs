@@ -26,4 +26,23 @@ public class ChallengeTests : GameTest
         Assert.Equal("second", ChallengeCarousel.SelectedId);
         Assert.True(challenges[2].Unlocked);
     }
+
+    [Fact]
+    public void SavedStatesUnlockAndCompletingTheLastKeepsTheSelection()
+    {
+        PlayerPrefs.SetString("CH_first", "BOUGHT");
+        PlayerPrefs.SetString("CH_second", "COMPLETED");
+        List<Challenge> challenges = ChallengeManager.GetInstance().GetChallenges();
+        Assert.Equal(new[] { "tutorial", "first", "second" }, challenges.ConvertAll(c => c.Id));
+        Assert.True(challenges[0].Unlocked && challenges[1].Unlocked && challenges[2].Unlocked);
+        Assert.False(challenges[1].Completed);
+        Assert.True(challenges[2].Completed);
+
+        ChallengeCarousel.SelectedId = "second";
+        challenges[2].Complete(ScreenManager.GetInstance());
+        Assert.Equal("second", ChallengeCarousel.SelectedId);
+        Assert.Equal(0, PlayerPrefs.GetInt("PLAYED_TUTORIAL"));
+        challenges[0].Complete(ScreenManager.GetInstance());
+        Assert.Equal(1, PlayerPrefs.GetInt("PLAYED_TUTORIAL"));
+    }
 }

@@ -25,21 +25,21 @@ namespace UnityEngine
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public static T Instantiate<T>(T original) where T : Object
+        public static GameObject Instantiate(GameObject original)
         {
-            return (T)(Object)Engine.Clone(AsGameObject(original), null, null);
+            return Engine.Clone(original, null, null);
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
-            return (T)(Object)Engine.Clone(AsGameObject(original), position, rotation);
+            return Engine.Clone(original, position, rotation);
         }
 
         public static void Destroy(Object obj) { Engine.Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object obj)
         {
-            Transform t = AsGameObject(obj).transform;
+            Transform t = (obj as GameObject ?? ((Component)obj).gameObject).transform;
             while (t.parent != null) t = t.parent;
             t.gameObject.m_bKept = true;
         }
@@ -47,11 +47,6 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             return Engine.Live().SelectMany(go => go.GetComponents<T>()).ToArray();
-        }
-
-        private static GameObject AsGameObject(Object obj)
-        {
-            return obj as GameObject ?? ((Component)obj).gameObject;
         }
     }
 
