@@ -31,7 +31,8 @@ public static class Program
         }
     }
 
-    private static string Run(string command, string argument)
+    /// <summary>Runs one command; the answer to print, or null.</summary>
+    public static string Run(string command, string argument)
     {
         switch (command)
         {

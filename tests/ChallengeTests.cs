@@ -7,7 +7,6 @@ public class ChallengeTests : GameTest
     [Fact]
     public void BuyOncePlayAndWinCompletesAndSelectsTheNext()
     {
-        PlayerPrefs.SetInt("PLAYED_TUTORIAL", 1);
         List<Challenge> challenges = ChallengeManager.GetInstance().GetChallenges();
         Challenge first = challenges[1];
         Assert.False(first.Unlocked);
@@ -17,10 +16,7 @@ public class ChallengeTests : GameTest
         Assert.Equal(5, Coins);
         Assert.True(first.Unlocked);
 
-        first.Play();
-        Engine.Frames(2);
-        Assert.Equal("InfiniteLevel", ScreenManager.GetInstance().GetScreenName());
-        PlayUntil(() => ScreenManager.GetInstance().GetScreenName() == "EndGameScreen");
+        WinChallenge(1);
         Assert.True(first.Completed);
         Assert.Equal("COMPLETED", PlayerPrefs.GetString("CH_first"));
         Assert.Equal("second", ChallengeCarousel.SelectedId);

@@ -32,11 +32,7 @@ public abstract class GameTest : System.IDisposable
         Assert.Empty(Engine.Errors);
     }
 
-    protected static void Go(string scene)
-    {
-        ScreenManager.GetInstance().Go(scene);
-        Engine.Frames(2);
-    }
+    protected static void Go(string scene) { Program.Run("go", scene); }
 
     /// <summary>A round after the tutorial.</summary>
     protected static void StartRound()
@@ -45,20 +41,13 @@ public abstract class GameTest : System.IDisposable
         Go("InfiniteLevel");
     }
 
-    protected static void Tap(string side)
-    {
-        float x = side == "left" ? 1 / 6f : side == "right" ? 5 / 6f : 0.5f;
-        Engine.Tap(new Vector2(Screen.width * x, Screen.height / 2f));
-    }
+    protected static void Tap(string side) { Program.Run("tap", side); }
 
     protected static string ScreenText() { return Engine.ScreenText(); }
 
     protected static int Coins { get { return PlayerPrefs.GetInt("COINS"); } }
 
-    protected static void Super()
-    {
-        Engine.Tap(Engine.ScreenPoint(GameObject.Find("SuperStrikeButton").transform.position));
-    }
+    protected static void Super() { Program.Run("super", string.Empty); }
 
     protected static Enemy[] Enemies { get { return Object.FindObjectsOfType<Enemy>(); } }
 
@@ -84,6 +73,15 @@ public abstract class GameTest : System.IDisposable
             if (near != null) Tap(near.MovesRight ? "right" : "left");
             return done();
         }, limit);
+    }
+
+    /// <summary>Plays challenge `index`, after the tutorial, until it is won.</summary>
+    protected static void WinChallenge(int index)
+    {
+        PlayerPrefs.SetInt("PLAYED_TUTORIAL", 1);
+        Assert.Null(Program.Run("play", index.ToString()));
+        Assert.Equal("InfiniteLevel", ScreenManager.GetInstance().GetScreenName());
+        PlayUntil(() => ScreenManager.GetInstance().GetScreenName() == "EndGameScreen");
     }
 
     protected static void KillEnemy()

@@ -36,10 +36,7 @@ public class LeaderboardTests : GameTest
         try
         {
             System.Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
-            PlayerPrefs.SetInt("PLAYED_TUTORIAL", 1);
-            ChallengeManager.GetInstance().GetChallenges()[0].Play();
-            Engine.Frames(2);
-            PlayUntil(() => ScreenManager.GetInstance().GetScreenName() == "EndGameScreen");
+            WinChallenge(0);
             string score = UserManager.LastScore.ToString();
             WaitForAnswer(() => log.ToString().Contains("publishscore20.php id=" + MultiplayerManager.PlayerId + " name=Player score=" + score + " mode=single"));
 

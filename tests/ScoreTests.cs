@@ -8,10 +8,7 @@ public class ScoreTests : GameTest
     [Fact]
     public void WinningSavesTheBestScoreAndTheScoreAchievements()
     {
-        PlayerPrefs.SetInt("PLAYED_TUTORIAL", 1);
-        ChallengeManager.GetInstance().GetChallenges()[0].Play();
-        Engine.Frames(2);
-        PlayUntil(() => ScreenManager.GetInstance().GetScreenName() == "EndGameScreen");
+        WinChallenge(0);
         int best = UserManager.LastScore;
         Assert.True(best > 0);
         Assert.Equal(best, PlayerPrefs.GetInt("MAX_SCORE"));
