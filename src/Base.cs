@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -18,12 +19,12 @@ public class Base : MonoBehaviour
         float nOffset = 0f;
         float nScale = 1f;
 
-        // Skin vars are parsed with float.Parse under the current culture; a malformed value
-        // throws and Awake stops.
+        // Skin vars are parsed under the invariant culture, the same on every device locale; a
+        // malformed value throws and Awake stops.
         if (SkinManager.HasVar("BASE_OFFSET"))
-            nOffset = float.Parse(SkinManager.GetVar("BASE_OFFSET"));
+            nOffset = float.Parse(SkinManager.GetVar("BASE_OFFSET"), CultureInfo.InvariantCulture);
         if (SkinManager.HasVar("BASE_SCALE"))
-            nScale = float.Parse(SkinManager.GetVar("BASE_SCALE"));
+            nScale = float.Parse(SkinManager.GetVar("BASE_SCALE"), CultureInfo.InvariantCulture);
 
         // The skin offset moves only X from its base of 1; Z = 9 places the base behind the nearer
         // scene objects.

@@ -99,7 +99,8 @@ public class Cheering : MonoBehaviour
 
     public void ShowTaunt(string message, Color color)
     {
-        m_bTaunt = true;
+        // A taunt dropped because another message is showing leaves the flag as it was.
+        m_bTaunt = m_bTaunt || !m_bIsShowing;
         ShowCheer(message, color, true, false, false);
     }
 

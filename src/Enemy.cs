@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -91,7 +92,7 @@ public class Enemy : MonoBehaviour
         }
 
 
-        if (MainLogic.PoopyScript.IsSuperStriking() && !m_bTakingSuperHit)
+        if (MainLogic.PoopyScript.IsSuperStriking() && !m_bTakingSuperHit && !m_bDying)
         {
             // Super strike kills only enemies coming from the side the player faces.
             if ((MainLogic.PoopyScript.RightSided() && MovesRight) || (!MainLogic.PoopyScript.RightSided() && !MovesRight))
@@ -196,12 +197,13 @@ public class Enemy : MonoBehaviour
 
         if (SkinManager.HasVar("ENEMY_ANIMATION_SPEED"))
         {
-            // float.Parse uses the current culture and throws on malformed skin values.
-            s_fAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_ANIMATION_SPEED"));
+            // The invariant culture reads a dotted skin value the same on every device locale;
+            // a malformed value throws.
+            s_fAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_ANIMATION_SPEED"), CultureInfo.InvariantCulture);
         }
         if (SkinManager.HasVar("ENEMY_DIE_ANIMATION_SPEED"))
         {
-            s_fDieAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_DIE_ANIMATION_SPEED"));
+            s_fDieAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_DIE_ANIMATION_SPEED"), CultureInfo.InvariantCulture);
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -12,7 +13,7 @@ public class EnemySpawner : MonoBehaviour
 
     public void Awake()
     {
-        m_fEnemyDelay = m_fEnemyCounter = float.Parse(SkinManager.GetVar("ENEMY_FREQUENCY") ?? "200.0");
+        m_fEnemyDelay = m_fEnemyCounter = float.Parse(SkinManager.GetVar("ENEMY_FREQUENCY") ?? "200.0", CultureInfo.InvariantCulture);
     }
 
     public void Update()
@@ -29,7 +30,7 @@ public class EnemySpawner : MonoBehaviour
             // Range(0,3) returns 0, 1 or 2, so two thirds of enemies start at y = -10 and move
             // right.
             bool right = UnityEngine.Random.Range(0, 3) >= 1;
-            float enemyOffset = SkinManager.HasVar("ENEMY_OFFSET") ? float.Parse(SkinManager.GetVar("ENEMY_OFFSET")) : 0;
+            float enemyOffset = SkinManager.HasVar("ENEMY_OFFSET") ? float.Parse(SkinManager.GetVar("ENEMY_OFFSET"), CultureInfo.InvariantCulture) : 0;
             float randomOffset = (0.5f - UnityEngine.Random.Range(0.0f, 1.0f));
 
             GameObject enemyObj =
@@ -42,7 +43,7 @@ public class EnemySpawner : MonoBehaviour
             enemyScript.MovesRight = right;
             enemyScript.Type = UnityEngine.Random.Range(1, 4);
             enemyScript.HitPoints = enemyScript.Type == 1 ? 2 : enemyScript.Type == 2 ? 1 : 3;
-            float speedMultiplier = float.Parse(SkinManager.GetVar("ENEMY_SPEED_MULTIPLIER") ?? "1.0");
+            float speedMultiplier = float.Parse(SkinManager.GetVar("ENEMY_SPEED_MULTIPLIER") ?? "1.0", CultureInfo.InvariantCulture);
             // Base speed scales with 1/delay, so enemies speed up as spawns come faster; with
             // delay 200 a type 1 enemy moves 0.008 to 0.015 per frame.
             enemyScript.Speed = (enemyScript.Type == 2

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -108,7 +109,7 @@ public class MainLogic : MonoBehaviour
         IsFalling = false;
         if (SkinManager.HasVar("COLLISION_OFFSET"))
         {
-            PoopyScript.Ball.transform.position += new Vector3(float.Parse(SkinManager.GetVar("COLLISION_OFFSET")), 0, 0);
+            PoopyScript.Ball.transform.position += new Vector3(float.Parse(SkinManager.GetVar("COLLISION_OFFSET"), CultureInfo.InvariantCulture), 0, 0);
         }
         
         Roller = GetComponent<RollingBackground>();
@@ -123,7 +124,7 @@ public class MainLogic : MonoBehaviour
         if (ChallengeData != null)
         {
             // Reset lets a caller keep the height and score once by setting it false; it is set
-            // back to true here. Later in Start, score and height are still zeroed.
+            // back to true here.
             if (Reset)
             {
                 CurrentHeight = ChallengeData.StartingPoint;
@@ -146,10 +147,11 @@ public class MainLogic : MonoBehaviour
         else
         {
             Camera.main.backgroundColor = ConstantManager.BK_COLORS[0];
+            CurrentHeight = 0;
+            Score = 0f;
         }
 
         IncreasingYSpeed = STARTING_SPEED;
-        CurrentHeight = 0;
 
         UserManager.NewGame = true;
         WaitingForPayment = false;
@@ -172,8 +174,6 @@ public class MainLogic : MonoBehaviour
         PressText.renderer.sortingOrder = PressButton.sortingOrder = 1000;
 
         TargetTimeScale = 1;
-
-        Score = 0f;
 
         ScoreText.text = ScoreTextShadow.text = string.Empty;
         ScoreText.renderer.sortingOrder = 320;

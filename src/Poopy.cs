@@ -341,9 +341,10 @@ public class Poopy : MonoBehaviour
 		}
 
 		// Setup the death animation
-		SetDead(false);
-		// SetDead(false) unblocks input and shows the living sprite; resetting the frame counter
-		// makes a later death start from its first frame.
+		// A save-me replay stays dead under its popup; otherwise SetDead(false) unblocks input and
+		// shows the living sprite. Resetting the frame counter makes a later death start from its
+		// first frame.
+		SetDead(m_bDying);
 		m_fDieSpriteIndex = 0;
 
 		// Calculate the new position of the superstrike effect
@@ -687,9 +688,10 @@ public class Poopy : MonoBehaviour
 			
 			if (m_bJumping) 
 			{
-				// If still airborne when the slash ends, the pose snaps to the last jump frame
-				// rather than restarting the jump clip.
+				// The jump ends with the slash: the pose snaps to the last jump frame rather than
+				// restarting the jump clip.
 				m_fSpriteIndex = m_nCurrentSpriteIndex = (JumpAnimation.Length - 1);
+				m_bJumping = false;
 			}
 		}
 
@@ -971,8 +973,8 @@ public class Poopy : MonoBehaviour
 	/** @brief This function switches the poopy to the other side and starts the jump */
 	public void SetJumping(float force) 
 	{
-		// The side flips on every call, even during a jump. Only the first jump counts, plays the
-		// sound and restarts the clip.
+		// The side flips on every call, even during a jump. A jump under way is not counted,
+		// sounded or restarted again.
 		m_bRightSide = !m_bRightSide;
 		
 		if(!m_bJumping)

@@ -16,7 +16,10 @@ public class ChallengeTests : GameTest
         Assert.Equal(5, Coins);
         Assert.True(first.Unlocked);
 
+        // The round starts at the challenge's starting point, 100 short of its end: about 500 frames.
+        first.StartingPoint = 500;
         WinChallenge(1);
+        Assert.InRange(Time.time, 8, 9);
         Assert.True(first.Completed);
         Assert.Equal("COMPLETED", PlayerPrefs.GetString("CH_first"));
         Assert.Equal("second", ChallengeCarousel.SelectedId);

@@ -63,6 +63,7 @@ public class GameOverTests : GameTest
 
         Go("InfiniteLevel");
         Assert.True(PopupManager.IsShowing());
+        Assert.True(MainLogic.PoopyScript.IsDying());
         Assert.Contains("labels: Game Over", ScreenText());
         Assert.Equal(0, Coins);
     }

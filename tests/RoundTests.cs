@@ -28,6 +28,10 @@ public class RoundTests : GameTest
         Engine.Frames(60);
         Tap("left");
         Assert.DoesNotContain("jump", ScreenText());
+        // The jump ended with its slash, so the next jump across sounds again.
+        Engine.Frames(60);
+        Tap("right");
+        Assert.Matches("sounds: .*slash, jump", ScreenText());
 
         while (MainLogic.Score < 10)
         {
@@ -42,18 +46,22 @@ public class RoundTests : GameTest
     public void SuperStrikeClearsTheFacedLaneAndTheButtonComesBack()
     {
         StartRound();
-        WaitFor(() => Enemies.Any(e => e.MovesRight));
-        int faced = Enemies.Count(e => e.MovesRight), other = Enemies.Length - faced;
+        // The enemy just slashed dead still plays its die animation in the faced lane: it is not killed again.
+        KillEnemy();
+        bool right = MainLogic.PoopyScript.RightSided();
+        Enemy[] others = Enemies.Where(e => e.MovesRight != right).ToArray();
+        int faced = Enemies.Length - others.Length - 1;
         Super();
         Assert.Contains("text MainText: \"Super!\"", ScreenText());
         Engine.Frames(60);
-        Assert.Equal(faced, (int)MainLogic.Score);
-        Assert.Equal(other, Enemies.Count(e => !e.MovesRight));
+        Assert.Equal(1 + faced, (int)MainLogic.Score);
+        Assert.Equal((1 + faced) * ConstantManager.COIN_VALUE, Coins);
+        Assert.All(others, e => Assert.Contains(e, Enemies));
 
         Transform button = GameObject.Find("SuperStrikeButton").transform;
         Assert.Equal(-4, button.position.x);
         Super();
-        Assert.Equal(faced, (int)MainLogic.Score);
+        Assert.Equal(1 + faced, (int)MainLogic.Score);
         WaitFor(() => button.position.x == 0, 200);
     }
 

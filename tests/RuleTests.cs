@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,6 +9,8 @@ public class RuleTests : GameTest
     [Fact]
     public void SpawnDelayShrinksByATwentiethToTheFloorOfSixty()
     {
+        // A device locale with a comma decimal separator reads the dotted defaults the same.
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         StartRound();
         Base playerBase = GameObject.Find("Base").GetComponent<Base>();
         var seen = new HashSet<Enemy>();
