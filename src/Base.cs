@@ -16,20 +16,20 @@ public class Base : MonoBehaviour
     // Use this for initialization
     public void Awake()
     {
-        float nOffset = 0f;
-        float nScale = 1f;
+        float fOffset = 0f;
+        float fScale = 1f;
 
         // Skin vars are parsed under the invariant culture, the same on every device locale; a
         // malformed value throws and Awake stops.
         if (SkinManager.HasVar("BASE_OFFSET"))
-            nOffset = float.Parse(SkinManager.GetVar("BASE_OFFSET"), CultureInfo.InvariantCulture);
+            fOffset = float.Parse(SkinManager.GetVar("BASE_OFFSET"), CultureInfo.InvariantCulture);
         if (SkinManager.HasVar("BASE_SCALE"))
-            nScale = float.Parse(SkinManager.GetVar("BASE_SCALE"), CultureInfo.InvariantCulture);
+            fScale = float.Parse(SkinManager.GetVar("BASE_SCALE"), CultureInfo.InvariantCulture);
 
         // The skin offset moves only X from its base of 1; Z = 9 places the base behind the nearer
         // scene objects.
-        transform.position = new Vector3(1f+ nOffset, 1.8f, 9f);
-        transform.localScale = new Vector3(nScale, nScale, nScale);
+        transform.position = new Vector3(1f+ fOffset, 1.8f, 9f);
+        transform.localScale = new Vector3(fScale, fScale, fScale);
 
         m_spriteRenderer = GetComponent<SpriteRenderer>();
         // Sprite 0 is undamaged and the last sprite means destroyed; with a single sprite the very

@@ -19,14 +19,14 @@ public class Enemy : MonoBehaviour
     private bool m_bDying;
     private bool m_bTakingHit;
     private bool m_bTakingSuperHit;
-    private float s_fAnimationMultiplier = 1f;
-    private float s_fDieAnimationMultiplier = 1f;
+    private float m_fAnimationMultiplier = 1f;
+    private float m_fDieAnimationMultiplier = 1f;
 
     private bool m_bRunAway;
     private Sprite[] m_arrMoveAnimation;
     private Sprite[] m_arrDieAnimation;
     private Vector3 m_BouncePosition = new Vector3(0, 3, 0);
-    private Poopy m_poopyObject;
+    private Poopy m_poopyScript;
 
     public void Awake()
     {
@@ -64,10 +64,10 @@ public class Enemy : MonoBehaviour
         Animate(Speed*6);
 
 
-        // m_poopyObject is set only while the player overlaps this enemy's trigger, so slashes hit
+        // m_poopyScript is set only while the player overlaps this enemy's trigger, so slashes hit
         // only at close range; m_bTakingHit stops a single slash counting on every frame until the
         // bounce ends.
-        if (m_poopyObject != null && m_poopyObject.IsSlashing() && !m_bDying && !m_bTakingHit)
+        if (m_poopyScript != null && m_poopyScript.IsSlashing() && !m_bDying && !m_bTakingHit)
         {
             HitPoints--;
             m_bTakingHit = true;
@@ -87,7 +87,7 @@ public class Enemy : MonoBehaviour
 
                 // The slash is consumed only on the kill, so one slash can wear down several
                 // overlapping enemies.
-                m_poopyObject.ConsumeSlash();
+                m_poopyScript.ConsumeSlash();
             }
         }
 
@@ -113,7 +113,7 @@ public class Enemy : MonoBehaviour
         Sprite[] animation = m_bDying ? m_arrDieAnimation : m_arrMoveAnimation;
         speed = m_bDying ? 0.3f : speed;
 
-        m_fSpriteIndex += speed*(m_bDying ? s_fDieAnimationMultiplier : s_fAnimationMultiplier);
+        m_fSpriteIndex += speed*(m_bDying ? m_fDieAnimationMultiplier : m_fAnimationMultiplier);
 
         if (m_fSpriteIndex >= animation.Length)
         {
@@ -145,7 +145,7 @@ public class Enemy : MonoBehaviour
         Poopy poopyScript = other.gameObject.GetComponent<Poopy>();
         if (poopyScript != null)
         {
-            m_poopyObject = null;
+            m_poopyScript = null;
         }
     }
 
@@ -167,7 +167,7 @@ public class Enemy : MonoBehaviour
         Poopy poopyScript = other.gameObject.GetComponent<Poopy>();
         if (poopyScript != null)
         {
-            m_poopyObject = poopyScript;
+            m_poopyScript = poopyScript;
         }
     }
 
@@ -199,11 +199,11 @@ public class Enemy : MonoBehaviour
         {
             // The invariant culture reads a dotted skin value the same on every device locale;
             // a malformed value throws.
-            s_fAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_ANIMATION_SPEED"), CultureInfo.InvariantCulture);
+            m_fAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_ANIMATION_SPEED"), CultureInfo.InvariantCulture);
         }
         if (SkinManager.HasVar("ENEMY_DIE_ANIMATION_SPEED"))
         {
-            s_fDieAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_DIE_ANIMATION_SPEED"), CultureInfo.InvariantCulture);
+            m_fDieAnimationMultiplier = float.Parse(SkinManager.GetVar("ENEMY_DIE_ANIMATION_SPEED"), CultureInfo.InvariantCulture);
         }
     }
 }

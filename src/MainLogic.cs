@@ -63,8 +63,8 @@ public class MainLogic : MonoBehaviour
     private float m_fTargetAlpha;
     private static MainLogic instance;
     private string m_sStartGameMessage;
-    private float m_nOldScore;
-    private bool m_nAnimateScore;
+    private float m_fOldScore;
+    private bool m_bAnimateScore;
     private float m_fScoreScale = SCORE_SCALE_MIN;
     private float m_fScoreInc = 0.02f;
 
@@ -336,22 +336,22 @@ public class MainLogic : MonoBehaviour
     {
         
 
-        if (Score != m_nOldScore)
+        if (Score != m_fOldScore)
         {
             ScoreTextShadow.text = ScoreText.text = string.Empty + Score;
 
             // A level-up cheer shows each time the score crosses a multiple of 10, for example
             // from 19 to 21 it shows "Level 3".
-            if ((int) Score /10 > (int) m_nOldScore/10)
+            if ((int) Score /10 > (int) m_fOldScore/10)
             {
                 Message.ShowCheer("Level " + ((int) Score/10+1), Color.yellow);
             }
 
-            m_nOldScore = Score;
-            m_nAnimateScore = true;
+            m_fOldScore = Score;
+            m_bAnimateScore = true;
         }
 
-        if (m_nAnimateScore)
+        if (m_bAnimateScore)
         {
             // Pulses the score scale from 0.3 up past 0.4 and back, then stops.
             m_fScoreScale += m_fScoreInc;
@@ -362,7 +362,7 @@ public class MainLogic : MonoBehaviour
             if (m_fScoreScale < SCORE_SCALE_MIN)
             {
                 m_fScoreInc = -m_fScoreInc;
-                m_nAnimateScore = false;
+                m_bAnimateScore = false;
             }
         }
 

@@ -113,19 +113,19 @@ public class Poopy : MonoBehaviour
 	private float m_fInvincibleMeter				= 0f;
 	
 	/** Animation multiplier for player animation speed */
-	private float s_fAnimationMultiplier            = 1f;
+	private float m_fAnimationMultiplier            = 1f;
 	
 	/** Animation multiplier for jump animation speed */
-	private float s_fJumpAnimationMultiplier        = 1f;
+	private float m_fJumpAnimationMultiplier        = 1f;
 	
 	/** Animation multiplier for death animation speed */
-	private float s_fDieAnimationMultiplier         = 1f;
+	private float m_fDieAnimationMultiplier         = 1f;
 	
 	/** Animation multiplier for slash animation speed */
-	private float s_fSlashAnimationMultiplier       = 1f;
+	private float m_fSlashAnimationMultiplier       = 1f;
 
-	/** Animation multiplier for supwer strike animation speed */
-	private float s_fSuperStrikeAnimationMultiplier = 1f;
+	/** Animation multiplier for super strike animation speed */
+	private float m_fSuperStrikeAnimationMultiplier = 1f;
 	
 	/** How long the slash lasts */
 	private float m_fSlashTimer                     = SLASH_DURATION;
@@ -218,10 +218,10 @@ public class Poopy : MonoBehaviour
 	private static float MESSAGE_HIDE_SCALE			= 0.01f;
 	
 	/** Factor which multiplies the slash animation change over time */
-	private float m_nSlashMultiplier                = 1f;
+	private float m_fSlashMultiplier                = 1f;
 
 	/** Factor which multiplies the super strike animation change over time */
-	private float m_nSuperStrikeMultiplier          = 1f;
+	private float m_fSuperStrikeMultiplier          = 1f;
 
 	/** Positions of the super strike background and the super strike button */
 	private static Vector3 INITIAL_SUPER_BACKGROUND_POS;
@@ -243,34 +243,34 @@ public class Poopy : MonoBehaviour
 		{
 			// The invariant culture makes a skin value like "1.5" parse the same on every device
 			// locale. The int.Parse calls below use the current culture instead.
-			s_fAnimationMultiplier = float.Parse(SkinManager.GetVar("ANIMATION_SPEED"), NumberStyles.Float,
+			m_fAnimationMultiplier = float.Parse(SkinManager.GetVar("ANIMATION_SPEED"), NumberStyles.Float,
 				CultureInfo.InvariantCulture);
 		}
 		if (SkinManager.HasVar("DIE_ANIMATION_SPEED"))
 		{
 			string var = SkinManager.GetVar("DIE_ANIMATION_SPEED");
-			s_fDieAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fDieAnimationMultiplier = float.Parse(var, NumberStyles.Float,
 				CultureInfo.InvariantCulture);
 		}
 
 		if (SkinManager.HasVar("JUMP_ANIMATION_SPEED"))
 		{
 			string var = SkinManager.GetVar("JUMP_ANIMATION_SPEED");
-			s_fJumpAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fJumpAnimationMultiplier = float.Parse(var, NumberStyles.Float,
 				CultureInfo.InvariantCulture);
 		}
 
 		if (SkinManager.HasVar("SLASH_ANIMATION_SPEED"))
 		{
 			string var = SkinManager.GetVar("SLASH_ANIMATION_SPEED");
-			s_fSlashAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fSlashAnimationMultiplier = float.Parse(var, NumberStyles.Float,
 				CultureInfo.InvariantCulture);
 		}
 
 		if (SkinManager.HasVar("SUPER_STRIKE_ANIMATION_SPEED"))
 		{
 			string var = SkinManager.GetVar("SUPER_STRIKE_ANIMATION_SPEED");
-			s_fSuperStrikeAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fSuperStrikeAnimationMultiplier = float.Parse(var, NumberStyles.Float,
 				                             CultureInfo.InvariantCulture);
 		}
 
@@ -383,7 +383,7 @@ public class Poopy : MonoBehaviour
 				MainLogic.GetInstance().SuperStrikeBackground.color = new Color(1, 1, 1, MainLogic.GetInstance().SuperStrikeBackground.color.a - 0.05f);
 			}
 
-			m_fSpriteIndex += m_nSuperStrikeMultiplier * speed * s_fSuperStrikeAnimationMultiplier;
+			m_fSpriteIndex += m_fSuperStrikeMultiplier * speed * m_fSuperStrikeAnimationMultiplier;
 			
 			if(m_fSpriteIndex >= 0 && m_fSpriteIndex < SuperStrikeAnimation.Length)
 			{
@@ -405,7 +405,7 @@ public class Poopy : MonoBehaviour
 				{
 					// A negative multiplier plays the clip backwards; once below 0 it stays
 					// clamped on the first frame until the strike timer ends.
-					m_nSuperStrikeMultiplier = -1;
+					m_fSuperStrikeMultiplier = -1;
 				}
 			}else if(m_fSpriteIndex < 0)
 			{
@@ -473,7 +473,7 @@ public class Poopy : MonoBehaviour
 		{
 			// This uses the same play, hold 4 ticks, then reverse pattern as the super strike, but
 			// with the slash clip.
-			m_fSpriteIndex += m_nSlashMultiplier * speed * s_fSlashAnimationMultiplier;
+			m_fSpriteIndex += m_fSlashMultiplier * speed * m_fSlashAnimationMultiplier;
 
 			if(m_fSpriteIndex >= 0 && m_fSpriteIndex < SlashAnimation.Length)
 			{
@@ -491,7 +491,7 @@ public class Poopy : MonoBehaviour
 				PoopySprite.sprite = SlashAnimation[m_nCurrentSpriteIndex];
 				if(m_fSlashHoldTimer < 0)
 				{
-					m_nSlashMultiplier = -1;
+					m_fSlashMultiplier = -1;
 				}
 			}else if(m_fSpriteIndex < 0)
 			{
@@ -511,7 +511,7 @@ public class Poopy : MonoBehaviour
 			this.m_fStepIndex = 0;
 		}
 		
-		this.m_fSpriteIndex += speed * s_fAnimationMultiplier;
+		this.m_fSpriteIndex += speed * m_fAnimationMultiplier;
 		if (this.m_fSpriteIndex >= MoveAnimation.Length) 
 		{
 			this.m_fSpriteIndex = 0;
@@ -585,11 +585,11 @@ public class Poopy : MonoBehaviour
 			{
 				// Both the timer and the frame counter advance by the skin's die speed. The timer
 				// is forced to 0 once the last frame is reached, so a short clip ends early.
-				this.m_fDieTimer -= s_fDieAnimationMultiplier;
+				this.m_fDieTimer -= m_fDieAnimationMultiplier;
 				DeadPoopySprite.sprite = DeadAnimation[(int)this.m_fDieSpriteIndex];
 				if ((int)this.m_fDieSpriteIndex < DeadAnimation.Length - 1) 
 				{
-					this.m_fDieSpriteIndex += s_fDieAnimationMultiplier;
+					this.m_fDieSpriteIndex += m_fDieAnimationMultiplier;
 				}else{
 					this.m_fDieTimer = 0;
 				}
@@ -629,13 +629,13 @@ public class Poopy : MonoBehaviour
 				type = AnimationManager.AnimationType.BackEaseI;
 			}
 			
-			float num = AnimationManager.Tween(m_fMessageTimer, 
+			float scale = AnimationManager.Tween(m_fMessageTimer, 
 			                                   start,
 			                                   difference, 
 			                                   m_fMessageDuration, 
 			                                   type);
 			
-			Message.transform.localScale = new Vector3(num, num, 1);
+			Message.transform.localScale = new Vector3(scale, scale, 1);
 		}
 		else if (this.m_bMessageShow && ! m_bTutorialMessageShow) 
 		{
@@ -666,7 +666,7 @@ public class Poopy : MonoBehaviour
 		
 		float pos_x = -2;
 		float offset = 1.75f;
-		float num2 = 2f;
+		float sideDistance = 2f;
 		
 		this.transform.rotation = Quaternion.identity;
 		// A negative y scale mirrors the sprite on the left side. The z scale of 0 is kept as is.
@@ -675,7 +675,7 @@ public class Poopy : MonoBehaviour
 		                                             0);
 		// The position is rewritten every frame: x is fixed at -2, and y is -0.25 on the right
 		// side or 3.75 on the left.
-		this.transform.position = new Vector3(pos_x, (this.m_bRightSide) ? offset - num2 : offset + num2, 0);
+		this.transform.position = new Vector3(pos_x, (this.m_bRightSide) ? offset - sideDistance : offset + sideDistance, 0);
 		if (m_bSlashing) 
 		{
 			m_fSlashTimer -= Mathf.Clamp01(Time.smoothDeltaTime * 60);
@@ -942,7 +942,7 @@ public class Poopy : MonoBehaviour
 			// This restarts the clip from frame 0 and plays forwards every time, even when already
 			// striking.
 			m_bSuperStriking = m_bSuperStrikeActive = true;
-			m_nSuperStrikeMultiplier = 1;
+			m_fSuperStrikeMultiplier = 1;
 			m_fSpriteIndex = 0;
 			m_nCurrentSpriteIndex = 0;
 			SoundManager.GetInstance().PlaySound("slow");
@@ -959,7 +959,7 @@ public class Poopy : MonoBehaviour
 		if (slashing == true) 
 		{
 			m_bSlashing = m_bSlashActive = true;
-			m_nSlashMultiplier = 1;
+			m_fSlashMultiplier = 1;
 			m_fSpriteIndex = 0;
 			m_nCurrentSpriteIndex = 0;
 			SoundManager.GetInstance().PlaySound("slash");
