@@ -47,8 +47,8 @@ public class Challenge
             
             if (challenges.Count > Index + 1)
             {
-                ChallengeCarousel.SelectedId = (challenges[Index + 1] as Challenge).Id;
-                (challenges[Index + 1] as Challenge).Unlocked = true;
+                ChallengeCarousel.SelectedId = challenges[Index + 1].Id;
+                challenges[Index + 1].Unlocked = true;
             }
 		}	
 

@@ -56,7 +56,7 @@ public class Cheering : MonoBehaviour
 
                 var position = new Vector3(xcoord, ycoord, -10);
 
-                ((GameObject) Instantiate(Fireworks)).transform.position = position;
+                Instantiate(Fireworks).transform.position = position;
             }
         }
 
@@ -143,7 +143,7 @@ public class Cheering : MonoBehaviour
 
         if (particles)
         {
-            ((GameObject) Instantiate(Fireworks)).transform.position = MainText.transform.position;
+            Instantiate(Fireworks).transform.position = MainText.transform.position;
         }
 
         // With animate false nothing ever sets the counters, so the text stays at start scale and

@@ -37,7 +37,7 @@ public class EnemySpawner : MonoBehaviour
                 Instantiate(EnemyTemplate,
                             new Vector3(enemyOffset + randomOffset,
                                         right ? -10 : 10, randomOffset),
-                            Quaternion.identity) as GameObject;
+                            Quaternion.identity);
 
             Enemy enemyScript = enemyObj.GetComponent<Enemy>();
             enemyScript.MovesRight = right;

@@ -20,8 +20,7 @@ public class EnergyBar : MonoBehaviour
     {
         m_background = new GameObject().AddComponent<SpriteRenderer>();
         m_foreground = new GameObject().AddComponent<SpriteRenderer>();
-        var tex = Resources.Load<Texture2D>("rect");
-        var sprite = tex.ToSprite();
+        var sprite = Resources.Load<Texture2D>("rect").ToSprite();
         m_background.sprite = sprite;
         m_foreground.sprite = sprite;
 

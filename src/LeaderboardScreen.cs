@@ -41,10 +41,10 @@ public class LeaderboardScreen : BaseScreen
 	public static bool MultiplayerMode = false;
 	public static bool FromMultiplayer = false;
 
+	int m_nColorIndex;
 	/// <summary>
 	/// Number of rows built from the score list; extra entries from the server are ignored.
 	/// </summary>
-	int m_nColorIndex;
 	int m_nTotalRows = 8;
 	bool m_bInitialized = false;
 
@@ -133,7 +133,7 @@ public class LeaderboardScreen : BaseScreen
         for (int i = 0; i < Mathf.Min(m_nTotalRows, arrScores.Length); i++)
         {
             var objRow = Instantiate(
-                RowTemplate, new Vector3(0.5f, 0.67f - i * 0.07f, 0f), Quaternion.identity) as GameObject;
+                RowTemplate, new Vector3(0.5f, 0.67f - i * 0.07f, 0f), Quaternion.identity);
             var rowElement = objRow.GetComponent<RowElement>();
 
             // A null entry still leaves its instantiated row on screen, but that row is never

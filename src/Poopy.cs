@@ -248,29 +248,25 @@ public class Poopy : MonoBehaviour
 		}
 		if (SkinManager.HasVar("DIE_ANIMATION_SPEED"))
 		{
-			string var = SkinManager.GetVar("DIE_ANIMATION_SPEED");
-			m_fDieAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fDieAnimationMultiplier = float.Parse(SkinManager.GetVar("DIE_ANIMATION_SPEED"), NumberStyles.Float,
 				CultureInfo.InvariantCulture);
 		}
 
 		if (SkinManager.HasVar("JUMP_ANIMATION_SPEED"))
 		{
-			string var = SkinManager.GetVar("JUMP_ANIMATION_SPEED");
-			m_fJumpAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fJumpAnimationMultiplier = float.Parse(SkinManager.GetVar("JUMP_ANIMATION_SPEED"), NumberStyles.Float,
 				CultureInfo.InvariantCulture);
 		}
 
 		if (SkinManager.HasVar("SLASH_ANIMATION_SPEED"))
 		{
-			string var = SkinManager.GetVar("SLASH_ANIMATION_SPEED");
-			m_fSlashAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fSlashAnimationMultiplier = float.Parse(SkinManager.GetVar("SLASH_ANIMATION_SPEED"), NumberStyles.Float,
 				CultureInfo.InvariantCulture);
 		}
 
 		if (SkinManager.HasVar("SUPER_STRIKE_ANIMATION_SPEED"))
 		{
-			string var = SkinManager.GetVar("SUPER_STRIKE_ANIMATION_SPEED");
-			m_fSuperStrikeAnimationMultiplier = float.Parse(var, NumberStyles.Float,
+			m_fSuperStrikeAnimationMultiplier = float.Parse(SkinManager.GetVar("SUPER_STRIKE_ANIMATION_SPEED"), NumberStyles.Float,
 				                             CultureInfo.InvariantCulture);
 		}
 
@@ -757,7 +753,7 @@ public class Poopy : MonoBehaviour
 
 		// In a challenge, distance is counted from the challenge's starting point; only positive
 		// distances are added to LastDistance.
-		int trackedDistance =(int)Mathf.FloorToInt((MainLogic.ChallengeData == null ? MainLogic.CurrentHeight : MainLogic.CurrentHeight - MainLogic.ChallengeData.StartingPoint));
+		int trackedDistance = Mathf.FloorToInt(MainLogic.ChallengeData == null ? MainLogic.CurrentHeight : MainLogic.CurrentHeight - MainLogic.ChallengeData.StartingPoint);
 
 		if(trackedDistance > 0)
 		{
@@ -864,7 +860,7 @@ public class Poopy : MonoBehaviour
 	{
 		UserManager.LastScore = (int)MainLogic.Score;
 		// Coins are only marked for adding at the end of a challenge run.
-		UserManager.CoinsToAdd = MainLogic.ChallengeData == null ? false : true;
+		UserManager.CoinsToAdd = MainLogic.ChallengeData != null;
 		MainLogic.WaitingForPayment = false;
 		ScreenManager.GetInstance().Go("EndGameScreen");
 	}
