@@ -351,8 +351,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Real HTTP, started at once and answered in the background. The environment variable GAME_SERVER,
-    /// when set, takes the place of the game server's address https://game-server.example.
+    /// A real HTTP post of the form, started at once and answered in the background. The environment
+    /// variable GAME_SERVER, when set, takes the place of the game server's address https://game-server.example.
     /// </summary>
     public class WWW
     {
@@ -360,17 +360,13 @@ namespace UnityEngine
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task<string> m_request;
 
-        public WWW(string url) : this(url, null) { }
-
         public WWW(string url, WWWForm form)
         {
             string server = Environment.GetEnvironmentVariable("GAME_SERVER");
             if (!string.IsNullOrEmpty(server) && url.StartsWith(GAME_SERVER)) url = server.TrimEnd('/') + url.Substring(GAME_SERVER.Length);
             m_request = Task.Run(async () =>
             {
-                HttpResponseMessage response = form == null
-                    ? await s_client.GetAsync(url)
-                    : await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields));
+                HttpResponseMessage response = await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields));
                 response.EnsureSuccessStatusCode();
                 return await response.Content.ReadAsStringAsync();
             });
